@@ -1,0 +1,8 @@
+public enum AbilityType
+{
+    Heart,
+    Strength,
+    Perseption,
+    Booty,
+    Agilty
+}

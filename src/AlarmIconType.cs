@@ -1,0 +1,7 @@
+public enum AlarmIconType
+{
+    None,
+    Question,
+    Alarm,
+    AlarmWeak
+}

@@ -1,0 +1,6 @@
+public enum AttackExhaustType
+{
+    Simple,
+    Barrier,
+    Timer
+}

@@ -1,0 +1,5 @@
+public enum AvatarPosition
+{
+    Left,
+    Right
+}

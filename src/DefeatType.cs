@@ -1,0 +1,5 @@
+public enum DefeatType
+    {
+        Death,
+        Crystal
+    }

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public enum Direction
+{
+    NONE,
+    RIGHT,
+    LEFT,
+    UP,
+    DOWN
+}

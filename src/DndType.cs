@@ -1,0 +1,5 @@
+public enum DNDType
+{
+    Storage,
+    Inventory,
+}

@@ -1,0 +1,5 @@
+public enum Grow
+{
+    Up,
+    Down
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace I2.Loc
+{
+	public enum eSpreadsheetUpdateMode
+	{
+		None,
+		Replace,
+		Merge,
+		AddNewTerms
+	}
+}

@@ -1,0 +1,4 @@
+public interface IAbilityListener
+{
+    void OnParameterChanged(Parameter parameter);
+}

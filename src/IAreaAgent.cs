@@ -1,0 +1,4 @@
+public interface IAreaAgent
+{
+    void OnTrigger();
+}

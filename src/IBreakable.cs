@@ -1,0 +1,4 @@
+public interface IBreakable
+{
+    void Break();
+}

@@ -1,0 +1,5 @@
+public interface ISlotListener
+{
+    void OnSlotSelected(Slot slot);
+    void OnSlotDeselected(Slot slot);
+}

@@ -1,0 +1,4 @@
+public interface IVariable
+{
+    void SetVariation(int variation);
+}

@@ -1,0 +1,9 @@
+public enum ItemType
+{
+    None = -1,
+
+    Rope,
+    Shuriken,
+    Katana,
+    Bomb
+}

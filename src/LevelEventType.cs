@@ -1,0 +1,7 @@
+public enum LevelEventType
+{
+    OnTurnEnded,
+    OnBeforeWin,
+    OnBeforeRestart,
+    OnBeforeNext
+}

@@ -1,0 +1,7 @@
+public enum LockChannel
+{
+    Player,
+    EndGame,
+    Pause,
+    LevelIntro,
+}

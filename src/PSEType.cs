@@ -1,0 +1,5 @@
+public enum PSEType
+{
+    Heart,
+    Money
+}

@@ -1,0 +1,10 @@
+public enum PickableType
+{
+    Bomb,
+    Chest,
+    Coin,
+    Heart,
+    Katana,
+    Rope,
+    Shuriken,
+}

@@ -1,0 +1,5 @@
+public enum SuspisionExhaustTime
+{
+    Simple,
+    Timer
+}

@@ -1,0 +1,5 @@
+public enum TriggerState
+{
+    On,
+    Off
+}
