@@ -39,8 +39,8 @@ public class CharacterScreen : MonoBehaviour, IAbilityListener {
         switch (abilityType)
         {
 
-            // Max hearts equal the base count plus the rounded Health value for the new level.
-            case AbilityType.Health: GameManager.HeartTimer.MaxHearts = 
+            // Max hearts equal the base count plus the rounded Heart value for the new level.
+            case AbilityType.Heart: GameManager.HeartTimer.MaxHearts = 
                     GameManager.HeartTimer.initialHeartNumber + Mathf.RoundToInt(parameterValue);
                     break;
         }

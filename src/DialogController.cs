@@ -28,10 +28,10 @@ public class DialogController : MonoBehaviour
     }
 
     /// <summary>
-    /// Read from storage on each access; storeOnNull false keeps a missing dialog from being
+    /// Read from storage on each access; insertDefaultValue false keeps a missing dialog from being
     /// created.
     /// </summary>
-    DialogData DialogData => GameManager.PersistentStorage.GetItem<DialogData>(storageDialogKey, storeOnNull: false);
+    DialogData DialogData => GameManager.PersistentStorage.GetItem<DialogData>(storageDialogKey, null, insertDefaultValue: false);
 
     public bool HasDialog => DialogData != null;
 
@@ -44,7 +44,7 @@ public class DialogController : MonoBehaviour
         {
             // Skip ends the whole dialog, not just the current line.
             if (skip) break;
-            if (replica.avatarPosition == DialogAvatarPosition.Left)
+            if (replica.avatarPosition == AvatarPosition.Left)
             {
                 cellLeft.SetActive(true);
                 avatarLeft.sprite = replica.avatar;

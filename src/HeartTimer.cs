@@ -105,7 +105,7 @@ public class HeartTimer : MonoBehaviour {
 
     private void OnPSEvent(PSEType eventType)
     {
-        if (eventType != PSEType.HeartsNumber)
+        if (eventType != PSEType.Heart)
             return;
 
         AllowNumber = GameManager.PersistentStorage.HeartsNumber < MaxHearts;

@@ -34,7 +34,7 @@ public class InfoBar : MonoBehaviour
     void OnPSEvent(PSEType eventType)
     {
         // Money is only updated through SetMoney, not through storage events.
-        if (eventType != PSEType.HeartChanged)
+        if (eventType != PSEType.Heart)
             return;
         heartText.text = GameManager.PersistentStorage.HeartsNumber.ToString();
     }

@@ -13,7 +13,7 @@ public class MapReader : Singleton<MapReader>
     public ZombieBox zombieboxPrefab;
 
     /// <summary>
-    /// Not read in this class.
+    /// Pixels of one cell in the map's object layer.
     /// </summary>
     const int tileSize = 64;        //hardcoded для картинок 64х64
     private const int crackIndex = 34;
@@ -98,6 +98,7 @@ public class MapReader : Singleton<MapReader>
         JsonData layers = jsonData["layers"];
         JsonData main = null;
         JsonData onTop = null;
+        JsonData areas = null;
         foreach (JsonData layer in layers)
         {
             if ((string)layer["name"] == "Main")
@@ -107,6 +108,10 @@ public class MapReader : Singleton<MapReader>
             else if ((string)layer["name"] == "Objects")
             {
                 onTop = layer;
+            }
+            else if ((string)layer["type"] == "objectgroup")
+            {
+                areas = layer;
             }
         }
         // Main and Objects layers are read index for index; a map with no Main layer throws here.
@@ -182,6 +187,49 @@ public class MapReader : Singleton<MapReader>
                 continue;
             }
         }
+        if (areas != null)
+        {
+            CreateAreas(areas["objects"]);
+        }
+    }
+
+    /// <summary>
+    /// Object rectangles are in pixels from the top left; an area gets the zombie boxes that lie
+    /// in it as its agents.
+    /// </summary>
+    void CreateAreas(JsonData objects)
+    {
+        List<ZombieBox> boxes = new List<ZombieBox>();
+        foreach (JsonData obj in objects)
+        {
+            if ((string)obj["type"] == "ZombieBox")
+            {
+                ZombieBox box = Instantiate(zombieboxPrefab, ObjectRect(obj).position, Quaternion.identity);
+                box.direction = (Direction)Enum.Parse(typeof(Direction), (string)obj["properties"]["direction"]);
+                box.transform.SetParent(transform);
+                boxes.Add(box);
+            }
+        }
+        foreach (JsonData obj in objects)
+        {
+            if ((string)obj["type"] == "Area")
+            {
+                Rect rect = ObjectRect(obj);
+                Area area = Instantiate(areaPrefab, rect.center, Quaternion.identity);
+                area.SetSize(rect.width, rect.height);
+                area.agents = boxes.FindAll(box => rect.Contains((Vector2)box.transform.position + Utils.halfVector)).ToArray();
+                area.transform.SetParent(transform);
+            }
+        }
+    }
+
+    Rect ObjectRect(JsonData obj)
+    {
+        float width = obj["width"].ToFloat() / tileSize;
+        float height = obj["height"].ToFloat() / tileSize;
+        float x = obj["x"].ToFloat() / tileSize;
+        float y = mapHeight - obj["y"].ToFloat() / tileSize - height;
+        return new Rect(x, y, width, height);
     }
 
     private struct SpawnObjectParams

@@ -91,7 +91,7 @@ public class Player : Moving
 
     private void OnSwipe(Direction direction)
     {
-        if (ShurikenMode && (direction != Direction.NULL))
+        if (ShurikenMode && (direction != Direction.NONE))
         {
             var position = curCell.ToPosition() + direction.ToVector();
             var shuriken = Instantiate<Shuriken>(shurikenPrefab, position, Quaternion.identity);
@@ -99,7 +99,7 @@ public class Player : Moving
             Singleton<Inventory>.Instance.RemoveItem(ItemType.Shuriken);
             return;
         }
-        else if (RopeMode && (direction != Direction.NULL))
+        else if (RopeMode && (direction != Direction.NONE))
         {
             var position = curCell.ToPosition() + Utils.halfVector + direction.ToVector();
             // The rope is only thrown when the adjacent cell has nothing on the rope mask.
@@ -145,7 +145,7 @@ public class Player : Moving
 
         // The path preview is redrawn only while rope charges remain.
         if (Singleton<Inventory>.Instance.ItemsCount(ItemType.Rope) > 0)
-            Singleton<AbilityPath>.Instance.Redraw();
+            Singleton<AbilityPath>.Instance.Redraw(true);
     }
 
     protected override void Die()

@@ -24,7 +24,7 @@ public class SmoothShow : MonoBehaviour {
 
         // Changing direction mid-fade just reverses the running coroutine instead of starting a
         // second one.
-        direction = show ? Grow.Positive : Grow.Negative;
+        direction = show ? Grow.Up : Grow.Down;
 
         if (coroutine == null)
         {
@@ -41,7 +41,7 @@ public class SmoothShow : MonoBehaviour {
         while (true)
         {
 
-            if (direction == Grow.Positive)
+            if (direction == Grow.Up)
             {
 
                 alpha = Mathf.Min(1f, alpha + Time.unscaledDeltaTime / fadeTime);

@@ -48,7 +48,7 @@ public class StatusBar : MonoBehaviour {
 
     private void OnPSEvent(PSEType eventType)
     {
-        if (eventType == PSEType.HeartsNumber)
+        if (eventType == PSEType.Heart)
         {
             heartsNumber.text = GameManager.PersistentStorage.HeartsNumber.ToString();
         }

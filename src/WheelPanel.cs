@@ -90,11 +90,11 @@ public class WheelPanel : MonoBehaviour {
                     break;
 
             case 3: rewardNum = 5;
-                    ps.storageItemsAmounts[(int)ItemType.CannonBall] += rewardNum;
+                    ps.storageItemsAmounts[(int)ItemType.Shuriken] += rewardNum;
                     break;
 
             case 4: rewardNum = 3;
-                    ps.storageItemsAmounts[(int)ItemType.Dynamite] += rewardNum;
+                    ps.storageItemsAmounts[(int)ItemType.Bomb] += rewardNum;
                     break;
 
             case 5: rewardNum = 500;
@@ -102,11 +102,11 @@ public class WheelPanel : MonoBehaviour {
                     break;
 
             case 6: rewardNum = 2;
-                    ps.storageItemsAmounts[(int)ItemType.Ricochet] += rewardNum;
+                    ps.storageItemsAmounts[(int)ItemType.Rope] += rewardNum;
                     break;
 
             case 7: rewardNum = 1;
-                    ps.storageItemsAmounts[(int)ItemType.SpiritBook] += rewardNum;
+                    ps.storageItemsAmounts[(int)ItemType.Katana] += rewardNum;
                     break;
         }
 

@@ -10,6 +10,7 @@ public class ZombieBox : MonoBehaviour, IAreaAgent
 
     void IAreaAgent.OnTrigger() {
         var zombie = Instantiate(zombiePrefab, transform.position, transform.rotation);
+        zombie.direction = direction;
 
         // Registered so it is counted in the level's zombie total.
         Singleton<UnitsController>.Instance.ZombieSpawned(zombie);
