@@ -22,8 +22,8 @@ public class EnemyPullable : MonoBehaviour, IPullable
 
     public void StartPull(Vector2 knotPosition, Direction pullDirection)
     {
-        // Once released, the enemy walks back toward the knot's side, opposite to the pull.
-        direction = pullDirection.Opposite();
+        // Once released, the enemy walks away from the holder, the way the rope was thrown.
+        direction = pullDirection;
         zombie.Stop();
         catchPosition = rb.position;
         // Snaps the cross axis to the knot's cell row or column; for knot y 3.5 the enemy is

@@ -21,6 +21,7 @@ public static class MainScene
 
         var camera = global::Build.Obj("Main Camera");
         camera.transform.position = new Vector3(3.5f, 3.5f, -10f);
+        camera.AddComponent<Camera>();
         var blur = global::Build.Obj("Blur", camera.transform);
         blur.AddComponent<SpriteRenderer>().sprite = global::Build.Sprite("blur");
         blur.SetActive(false);
