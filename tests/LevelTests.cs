@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,39 +8,8 @@ using Xunit;
 /// Levels, a level, Go) and played with keys, swipes and clicks. The maps are
 /// src/Resources/Maps/Chapter1; each test names the cells it relies on.
 /// </summary>
-public class LevelTests : IDisposable
+public class LevelTests : HostTest
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid().ToString("N"));
-
-    public LevelTests()
-    {
-        I2.Loc.LocalizationManager.CurrentLanguage = "English";
-        Host.Start(folder);
-    }
-
-    public void Dispose()
-    {
-        Directory.Delete(folder, true);
-    }
-
-    static PersistentStorage Storage => GameManager.PersistentStorage;
-
-    /// <summary>
-    /// Runs the commands (each must succeed), then returns what the screen shows.
-    /// </summary>
-    static string Run(params string[] commands)
-    {
-        foreach (var command in commands)
-            Assert.Equal("", Host.Execute(command));
-        Assert.Empty(EngineHost.Exceptions);
-        return Host.Execute("show");
-    }
-
-    static string Line(string show, string path)
-    {
-        return show.Split('\n').FirstOrDefault(l => l == path || l.StartsWith(path + " "));
-    }
-
     static bool Has(string show, string line) => show.Split('\n').Contains(line);
 
     static string Player(string show) => Line(show, "Player(Clone)");

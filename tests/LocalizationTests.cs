@@ -1,6 +1,4 @@
-using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using I2.Loc;
 using UnityEngine;
@@ -10,43 +8,17 @@ using Xunit;
 /// <summary>
 /// The I2 localization components of the Start scene, driven as a player drives them.
 /// </summary>
-[Collection("Engine")]
-public class LocalizationTests : IDisposable
+public class LocalizationTests : HostTest
 {
-    readonly string dataFolder = Path.Combine(Path.GetTempPath(), "loc-tests-" + Guid.NewGuid().ToString("N"));
-    readonly CultureInfo culture = CultureInfo.CurrentCulture;
-    readonly CultureInfo uiCulture = CultureInfo.CurrentUICulture;
-
     class VersionParameter : ILocalizationParamsManager
     {
         public string GetParameterValue(string name) => name == "VERSION" ? "1.2" : null;
     }
 
-    public LocalizationTests()
+    public override void Dispose()
     {
-        // The language and the culture switch are static and outlive a scene, so each test starts
-        // from English with the culture left alone.
-        LocalizationManager.CurrentLanguage = "English";
-        LocalizationManager.EnableChangingCultureInfo(false);
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
-        Host.Start(dataFolder);
-    }
-
-    public void Dispose()
-    {
-        LocalizationManager.CurrentLanguage = "English";
-        LocalizationManager.EnableChangingCultureInfo(false);
         LocalizationManager.ParamManagers.RemoveAll(m => m is VersionParameter);
-        CultureInfo.CurrentCulture = culture;
-        CultureInfo.CurrentUICulture = uiCulture;
-        Directory.Delete(dataFolder, true);
-    }
-
-    static void Run(params string[] commands)
-    {
-        foreach (var command in commands)
-            Assert.Equal("", Host.Execute(command));
+        base.Dispose();
     }
 
     static string Show() => Host.Execute("show");

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,43 +7,8 @@ using Xunit;
 /// Jobs 1-11: the Start, Levels and Character scenes as the host builds them, driven by the
 /// host's commands.
 /// </summary>
-public class MenuTests : IDisposable
+public class MenuTests : HostTest
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
-
-    public MenuTests()
-    {
-        // The language is the terms library's static state; every test starts in English.
-        I2.Loc.LocalizationManager.CurrentLanguage = "English";
-        Host.Start(folder);
-    }
-
-    public void Dispose()
-    {
-        Directory.Delete(folder, true);
-    }
-
-    static PersistentStorage Storage => GameManager.PersistentStorage;
-
-    /// <summary>
-    /// Runs the commands (each must succeed), then returns what the screen shows.
-    /// </summary>
-    static string Run(params string[] commands)
-    {
-        foreach (var command in commands)
-            Assert.Equal("", Host.Execute(command));
-        Assert.Empty(EngineHost.Exceptions);
-        return Host.Execute("show");
-    }
-
-    /// <summary>
-    /// The shown line of that object path, or null when it is not shown.
-    /// </summary>
-    static string Line(string show, string path)
-    {
-        return show.Split('\n').FirstOrDefault(l => l == path || l.StartsWith(path + " "));
-    }
-
     static void Shows(string show, string path, string text)
     {
         Assert.Equal(path + " text=\"" + text + "\"", Line(show, path));

@@ -55,19 +55,7 @@ public static class LevelsScene
     /// </summary>
     static void BuildGoals(Transform canvas)
     {
-        var goalsObject = global::Build.Ui("GoalsPanel", canvas);
-        var goals = goalsObject.AddComponent<GoalsPanel>();
-        var window = MenuParts.Fading(goalsObject, "Panel", true);
-
-        goals.moneyGoals = new Text[3];
-        goals.enemyGoals = new Text[3];
-        for (int i = 0; i < 3; i++)
-        {
-            goals.moneyGoals[i] = global::Build.Text(window, "MoneyGoal" + (i + 1), "0");
-            goals.enemyGoals[i] = global::Build.Text(window, "ZombieGoal" + (i + 1), "0");
-        }
-        goals.goButton = MenuParts.Button(window, "GoButton", goals, "OnGoClick", "GO");
-        global::Build.Button(window, "CloseButton", goals, "OnCloseClick");
+        MenuParts.GoalsPanel(canvas, "Panel", out var window);
 
         var panel = global::Build.Ui("StoragePanel", window).AddComponent<StoragePanel>();
         panel.storageSlots = new DraggableSlot[itemNames.Length];

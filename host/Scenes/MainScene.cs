@@ -42,7 +42,8 @@ public static class MainScene
         var levelPanel = LevelPanel(canvas.transform);
         var notification = Notification(canvas.transform);
         PausePanel(canvas.transform);
-        GoalsPanel(canvas.transform);
+        // As in the Levels scene, without the storage: here it only shows the map's goals.
+        MenuParts.GoalsPanel(canvas.transform, "Content", out _);
         global::Build.Text(canvas.transform, "FPS", "FPS: 0").gameObject.AddComponent<FPS>();
 
         var level = global::Build.Obj("LevelController").AddComponent<LevelController>();
@@ -167,10 +168,10 @@ public static class MainScene
     /// <summary>
     /// A panel that SmoothShow fades: the root holds the scripts, child 0 the faded content.
     /// </summary>
-    static GameObject Panel(Transform canvas, string name, out Transform content, bool visible = false)
+    static GameObject Panel(Transform canvas, string name, out Transform content)
     {
         var panel = global::Build.Ui(name, canvas);
-        content = MenuParts.Fading(panel, "Content", visible);
+        content = MenuParts.Fading(panel, "Content", false);
         return panel;
     }
 
@@ -269,24 +270,5 @@ public static class MainScene
         global::Build.Button(content, "Restart", pausePanel, "OnRestartClick");
         global::Build.Button(content, "Quit", pausePanel, "OnQuitClick");
         global::Build.Button(content, "Goals", pausePanel, "OnGoalsClick");
-    }
-
-    /// <summary>
-    /// As in the Levels scene, without the storage: here it only shows the map's goals.
-    /// </summary>
-    static void GoalsPanel(Transform canvas)
-    {
-        // GoalsPanel hides its window itself at Start.
-        var panel = Panel(canvas, "GoalsPanel", out var window, true);
-        var goals = panel.AddComponent<GoalsPanel>();
-        goals.moneyGoals = new Text[3];
-        goals.enemyGoals = new Text[3];
-        for (int i = 0; i < 3; i++)
-        {
-            goals.moneyGoals[i] = global::Build.Text(window, "MoneyGoal" + (i + 1), "0");
-            goals.enemyGoals[i] = global::Build.Text(window, "ZombieGoal" + (i + 1), "0");
-        }
-        goals.goButton = MenuParts.Button(window, "GoButton", goals, "OnGoClick", "GO");
-        global::Build.Button(window, "CloseButton", goals, "OnCloseClick");
     }
 }

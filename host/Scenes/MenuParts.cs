@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Parts the menu scenes share: the status bar and a panel faded in and out by SmoothShow.
+/// Parts the menu scenes share: the status bar, the goals panel and a panel faded in and out by
+/// SmoothShow.
 /// </summary>
 public static class MenuParts
 {
@@ -35,6 +36,28 @@ public static class MenuParts
         child.SetActive(visible);
         holder.AddComponent<SmoothShow>().child = child;
         return child.transform;
+    }
+
+    /// <summary>
+    /// The goals panel: its window (child 0, named windowName; built visible, GoalsPanel hides it
+    /// itself at Start) holds the three money and zombie goals, the go and the close buttons.
+    /// </summary>
+    public static GoalsPanel GoalsPanel(Transform canvas, string windowName, out Transform window)
+    {
+        var goalsObject = Build.Ui("GoalsPanel", canvas);
+        var goals = goalsObject.AddComponent<GoalsPanel>();
+        window = Fading(goalsObject, windowName, true);
+
+        goals.moneyGoals = new UnityEngine.UI.Text[3];
+        goals.enemyGoals = new UnityEngine.UI.Text[3];
+        for (int i = 0; i < 3; i++)
+        {
+            goals.moneyGoals[i] = Build.Text(window, "MoneyGoal" + (i + 1), "0");
+            goals.enemyGoals[i] = Build.Text(window, "ZombieGoal" + (i + 1), "0");
+        }
+        goals.goButton = Button(window, "GoButton", goals, "OnGoClick", "GO");
+        Build.Button(window, "CloseButton", goals, "OnCloseClick");
+        return goals;
     }
 
     /// <summary>
