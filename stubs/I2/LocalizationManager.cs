@@ -19,7 +19,7 @@ namespace I2.Loc
 
         const string TermsFile = "Localization";
 
-        // Language codes written right to left (I2 keeps the same list).
+        // Language codes written right to left.
         static readonly HashSet<string> rtlCodes = new HashSet<string>
         {
             "ar", "arc", "dv", "fa", "ha", "he", "khw", "ks", "ku", "ps", "ur", "yi"
@@ -48,7 +48,7 @@ namespace I2.Loc
             set
             {
                 InitializeIfNeeded();
-                // A language the terms do not hold is ignored, as I2 does.
+                // A language the terms do not hold is ignored.
                 string language = GetSupportedLanguage(value);
                 if (!string.IsNullOrEmpty(language) && language != mCurrentLanguage)
                 {
@@ -167,8 +167,8 @@ namespace I2.Loc
 
         /// <summary>
         /// The translation in the current language, or null when the term is unknown or not
-        /// translated. The RTL arguments are accepted for the callers' sake: I2's Arabic letter
-        /// shaping is not reproduced, since the terms hold no right-to-left language.
+        /// translated. The RTL arguments are accepted for the callers' sake: no letter shaping is
+        /// done, since the terms hold no right-to-left language.
         /// </summary>
         public static string GetTermTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true)
         {

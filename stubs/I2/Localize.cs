@@ -16,24 +16,6 @@ namespace I2.Loc
         /// </summary>
         string lastLocalizedLanguage;
 
-        /// <summary>
-        /// Setting the term localizes at once, as I2's SetTerm does.
-        /// </summary>
-        public string Term
-        {
-            get { return mTerm; }
-            set
-            {
-                mTerm = value;
-                OnLocalize(true);
-            }
-        }
-
-        void Start()
-        {
-            OnLocalize();
-        }
-
         void OnEnable()
         {
             OnLocalize();
