@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -158,7 +157,7 @@ public static class Host
         var to = GameObject.Find(toName);
         if (from == null || to == null)
             return "no active object " + (from == null ? fromName : toName);
-        var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+        var data = new PointerEventData(EventSystem.current);
         foreach (var handler in from.GetComponents<IBeginDragHandler>())
             handler.OnBeginDrag(data);
         foreach (var handler in from.GetComponents<IDragHandler>())

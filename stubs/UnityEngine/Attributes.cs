@@ -18,20 +18,13 @@ namespace UnityEngine
     {
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
-
-        public readonly string header;
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TextAreaAttribute : Attribute
     {
         public TextAreaAttribute()
-        {
-        }
-
-        public TextAreaAttribute(int minLines, int maxLines)
         {
         }
     }
@@ -50,22 +43,6 @@ namespace UnityEngine
     public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type requiredComponent)
-        {
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
         {
         }
     }

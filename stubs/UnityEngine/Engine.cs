@@ -96,7 +96,7 @@ namespace UnityEngine
             return prefab;
         }
 
-        // GetKeyDown and GetKey are true for that key during the next frame.
+        // GetKeyDown is true for that key during the next frame.
         public static void PressKey(KeyCode key) => Input.pendingKeys.Add(key);
 
         // A change of the button gives GetMouseButtonDown/Up on the next frame.
@@ -439,11 +439,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine, bool all = false)
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, bool all = false)
         {
             foreach (Coroutine co in coroutines)
             {
-                if (ReferenceEquals(co.owner, owner) && (all || co.routine == routine && routine != null || co == coroutine && coroutine != null))
+                if (ReferenceEquals(co.owner, owner) && (all || co.routine == routine && routine != null))
                     co.done = true;
             }
         }
@@ -664,7 +664,6 @@ namespace UnityEngine
     {
         internal static double scaledTime;
         static double unscaledTimeD;
-        static double fixedTimeD;
         static float frameDelta;
         static float frameUnscaledDelta;
         static bool inFixedStep;
@@ -673,10 +672,8 @@ namespace UnityEngine
         // Scaled frame time; the fixed step length inside FixedUpdate.
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime => frameUnscaledDelta;
-        public static float time => (float)(inFixedStep ? fixedTimeD : scaledTime);
         public static float unscaledTime => (float)unscaledTimeD;
         public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float fixedTime => (float)fixedTimeD;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
@@ -684,7 +681,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            scaledTime = unscaledTimeD = fixedTimeD = 0;
+            scaledTime = unscaledTimeD = 0;
             frameDelta = frameUnscaledDelta = 0f;
             inFixedStep = false;
             scale = 1f;
@@ -704,7 +701,6 @@ namespace UnityEngine
         internal static void BeginFixedStep()
         {
             inFixedStep = true;
-            fixedTimeD += fixedDeltaTime;
         }
 
         internal static void EndFixedStep() => inFixedStep = false;
@@ -712,11 +708,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Return = 13, Escape = 27, Space = 32,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+        F11 = 292, F12
     }
 
     // Fed by the host through EngineHost.PressKey and SetMouse.
@@ -732,10 +726,8 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 
         internal static void BeginFrame()
         {
@@ -781,14 +773,11 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static Object Load(string path) => Load<Object>(path);
     }
 
     public static class Application
     {
         public static string persistentDataPath { get; internal set; } = Path.Combine(AppContext.BaseDirectory, "save");
-        public static bool isPlaying => true;
     }
 }
 
@@ -796,8 +785,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -814,10 +802,6 @@ namespace UnityEngine.SceneManagement
         // At the end of the frame the old scene goes (but DontDestroyOnLoad objects) and the
         // host's builder makes the new one.
         public static void LoadScene(string sceneName) => EngineHost.RequestScene(sceneName);
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineHost.RequestScene(sceneName);
-
-        public static Scene GetActiveScene() => new Scene(EngineHost.ActiveScene);
 
         internal static void ClearSubscribers() => sceneLoaded = null;
 

@@ -7,8 +7,6 @@ namespace UnityEngine
         public Rect rect = new Rect(0f, 0f, 64f, 64f);
 
         public static Sprite Create(string name) => new Sprite { name = name };
-
-        public override string ToString() => name;
     }
 
     public sealed class TextAsset : Object
@@ -43,8 +41,6 @@ namespace UnityEngine
         public float time;
         bool playing;
 
-        public bool isPlaying => playing;
-
         public void Play(bool withChildren = true) => (playing, time) = (true, 0f);
 
         public void Stop(bool withChildren = true) => playing = false;
@@ -78,6 +74,5 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
     }
 }

@@ -45,10 +45,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, position, rotation);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, default, default);
-
         // Takes effect at the end of the frame, or after t seconds of scaled time.
         public static void Destroy(Object obj, float t = 0f)
         {
@@ -91,10 +87,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
         }
@@ -122,7 +114,6 @@ namespace UnityEngine
         }
 
         public Transform transform => ownTransform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public bool activeSelf => activeSelfFlag;
 
@@ -297,7 +288,6 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => go.tag == tag;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -343,11 +333,9 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, routine, null);
+        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, routine);
 
-        public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutines(this, null, routine);
-
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this, null, null, true);
+        public void StopAllCoroutines() => EngineHost.StopCoroutines(this, null, true);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -10,24 +10,10 @@ namespace UnityEngine
     {
         int mask;
 
-        public int value { get => mask; set => mask = value; }
-
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(ProjectSettings.LayerNames, layerName);
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int result = 0;
-            foreach (string layerName in layerNames)
-            {
-                int layer = NameToLayer(layerName);
-                if (layer >= 0)
-                    result |= 1 << layer;
-            }
-            return result;
-        }
     }
 
     /// <summary>

@@ -103,7 +103,6 @@ namespace UnityEngine
         static float Divide(float a, float b) => b == 0f ? 0f : a / b;
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
 
         public Vector3 position
@@ -124,7 +123,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentTransform is null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Vector3 forward => Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 point)
@@ -148,8 +146,6 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => localRot = new Quaternion(localRot.angle + zAngle);
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
 
         public void Rotate(Vector3 axis, float angle) => Rotate(0f, 0f, axis.z < 0f ? -angle : angle);
 

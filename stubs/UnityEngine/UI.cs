@@ -36,9 +36,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public int GetListenerCount() => listeners.Count;
 
         public void Invoke()
         {
@@ -60,8 +57,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public int GetListenerCount() => listeners.Count;
 
         public void Invoke(T0 arg0)
         {
@@ -113,8 +108,6 @@ namespace UnityEngine.UI
                 return result;
             }
         }
-
-        public int lineCount => lines.Count;
     }
 
     public class Text : Graphic
@@ -211,12 +204,6 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        public void AddOptions(List<OptionData> newOptions)
-        {
-            options.AddRange(newOptions);
-            RefreshShownValue();
-        }
-
         public void RefreshShownValue()
         {
             if (captionText != null)
@@ -256,9 +243,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem)
         {
         }
-
-        public Vector2 position;
-        public int pointerId = -1;
     }
 
     public class EventSystem : MonoBehaviour
@@ -274,8 +258,6 @@ namespace UnityEngine.EventSystems
         }
 
         // The host says whether the pointer is over UI.
-        public bool IsPointerOverGameObject() => EngineHost.PointerOverUI;
-
         public bool IsPointerOverGameObject(int pointerId) => EngineHost.PointerOverUI;
 
         protected virtual void OnEnable()
