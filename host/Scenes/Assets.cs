@@ -33,12 +33,12 @@ public static class Assets
         var price = json["price"];
         data.price = new int[price.Count];
         for (int i = 0; i < price.Count; i++)
-            data.price[i] = (int)Number(price[i]);
+            data.price[i] = (int)price[i].ToFloat();
 
         var value = json["value"];
         data.value = new float[value.Count];
         for (int i = 0; i < value.Count; i++)
-            data.value[i] = (float)Number(value[i]);
+            data.value[i] = value[i].ToFloat();
 
         abilities[type] = data;
         return data;
@@ -68,13 +68,5 @@ public static class Assets
             };
         }
         return data;
-    }
-
-    // LitJson keeps 1 as an int and 0.5 as a double; either may stand in a number array.
-    private static double Number(JsonData number)
-    {
-        if (number.IsDouble) return (double)number;
-        if (number.IsLong) return (long)number;
-        return (int)number;
     }
 }

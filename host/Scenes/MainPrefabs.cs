@@ -9,13 +9,11 @@ using UnityEngine;
 /// </summary>
 public static class MainPrefabs
 {
-    static readonly Vector2 cellCentre = new Vector2(0.5f, 0.5f);
-
     static BoxCollider2D Box(GameObject go, float size, bool trigger, bool atCentre = true)
     {
         var box = go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(size, size);
-        box.offset = atCentre ? cellCentre : Vector2.zero;
+        box.offset = atCentre ? Utils.halfVector : Vector2.zero;
         box.isTrigger = trigger;
         return box;
     }
@@ -68,7 +66,7 @@ public static class MainPrefabs
     static GameObject Effect(Transform parent, string name, string sprite)
     {
         var go = Build.Obj(name, parent);
-        go.transform.localPosition = cellCentre;
+        go.transform.localPosition = Utils.halfVector;
         Sprite(go, sprite);
         go.AddComponent<ParticleSystem>().loop = true;
         go.AddComponent<UnscaledTimeParticle>();
@@ -93,7 +91,7 @@ public static class MainPrefabs
         for (int i = 0; i < 3; i++)
         {
             var particle = Build.Obj("Soul" + (i + 1), go.transform);
-            particle.transform.localPosition = cellCentre;
+            particle.transform.localPosition = Utils.halfVector;
             Sprite(particle, "soul-" + (i + 1));
             var system = particle.AddComponent<ParticleSystem>();
             system.loop = true;
@@ -110,7 +108,7 @@ public static class MainPrefabs
     {
         var sensor = Build.Obj("Sensor", mover.transform);
         Build.Layer(sensor, "Sensor");
-        sensor.transform.localPosition = cellCentre;
+        sensor.transform.localPosition = Utils.halfVector;
         Box(sensor, 0.5f, true, false);
         sensor.AddComponent<Sensor>();
     }
@@ -129,7 +127,7 @@ public static class MainPrefabs
         // The rope is thrown from the cell's centre and grows along its own x axis.
         var ropeObject = Build.Obj("Rope", go.transform);
         Build.Layer(ropeObject, "CarriedBlock");
-        ropeObject.transform.localPosition = cellCentre;
+        ropeObject.transform.localPosition = Utils.halfVector;
         Sprite(ropeObject, "rope-line").size = new Vector2(0f, 0.3f);
         Box(ropeObject, 0f, true, false);
         ropeObject.AddComponent<Rope>();
@@ -172,7 +170,7 @@ public static class MainPrefabs
         Box(go, 0.5f, true);
         // The blades spin on a child, so the collider box is not turned about the corner.
         var blades = Build.Obj("Blades", go.transform);
-        blades.transform.localPosition = cellCentre;
+        blades.transform.localPosition = Utils.halfVector;
         blades.AddComponent<RotatorZ>().angularSpeed = 720f;
         return go.AddComponent<Shuriken>();
     }
