@@ -45,7 +45,7 @@ public static class Host
 
     /// <summary>
     /// One command: click Component.Method [object], key KeyCode, swipe dx dy, drag from to,
-    /// wait seconds, show. Returns what to print (empty when nothing).
+    /// pick object on|off|option, wait seconds, show. Returns what to print (empty when nothing).
     /// </summary>
     static string Run(string line)
     {
@@ -73,6 +73,8 @@ public static class Host
                     EngineHost.SetMouse(screenCentre + new Vector2(Number(words[1]), Number(words[2])), false);
                     EngineHost.Frame();
                     return "";
+                case "pick":
+                    return words.Length < 3 ? "usage: pick object on|off|option" : Pick(words[1], words[2]);
                 case "drag":
                     return words.Length < 3 ? "usage: drag fromObject toObject" : Drag(words[1], words[2]);
                 case "wait":
@@ -116,7 +118,7 @@ public static class Host
             && (objectName == null || w.Target.gameObject.name == objectName || (w.Argument != null && w.Argument.name == objectName))).ToList();
         if (buttons.Count > 0)
         {
-            var clickable = buttons.FirstOrDefault(w => w.Button.gameObject.activeInHierarchy && w.Button.enabled && w.Button.interactable);
+            var clickable = buttons.FirstOrDefault(w => w.Button.gameObject.activeInHierarchy && w.Button.enabled && w.Button.interactable && Visible(w.Button.transform));
             if (clickable == null)
                 return "not clickable: " + handler + (objectName == null ? "" : " " + objectName);
             clickable.Button.onClick.Invoke();
@@ -147,6 +149,39 @@ public static class Host
             arguments = Build.Arguments(info, argument);
         }
         info.Invoke(target, arguments);
+        EngineHost.Frame();
+        return "";
+    }
+
+    // A CanvasGroup at alpha 0 hides everything under it.
+    static bool Visible(Transform transform)
+    {
+        for (; transform != null; transform = transform.parent)
+        {
+            var group = transform.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha == 0f)
+                return false;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Turns a Toggle on or off, or picks a Dropdown's option by its index, which raises the
+    /// Dropdown's onValueChanged.
+    /// </summary>
+    static string Pick(string objectName, string choice)
+    {
+        var go = GameObject.Find(objectName);
+        if (go == null)
+            return "no active object " + objectName;
+        var toggle = go.GetComponent<Toggle>();
+        var dropdown = go.GetComponent<Dropdown>();
+        if (toggle != null && (choice == "on" || choice == "off"))
+            toggle.isOn = choice == "on";
+        else if (dropdown != null && int.TryParse(choice, out int option) && option >= 0 && option < dropdown.options.Count)
+            dropdown.value = option;
+        else
+            return "cannot pick " + choice + " on " + objectName;
         EngineHost.Frame();
         return "";
     }

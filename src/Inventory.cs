@@ -67,10 +67,10 @@ public class Inventory : Singleton<Inventory>
                 DeselectAll();
                 break;
             case LevelEventType.OnBeforeWin:
-                // Storage items left unused go back to storage; items picked up are added only if
-                // the level counts as won.
+                // Storage items left unused go back to storage; items picked up are added only on
+                // the level's first win.
                 ps.AppendToStorageItems(curStorageItems);
-                if (ps.IsWon(ps.LevelIndex))
+                if (!ps.IsWon(ps.LevelIndex))
                 {
                     ps.AppendToStorageItems(items);
                 }

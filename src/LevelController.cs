@@ -406,6 +406,7 @@ public class LevelController : Singleton<LevelController>
             saveToPSLater = null;
         }
         GameManager.PersistentStorage.LevelIndex++;
+        GameManager.PersistentStorage.SetItem(DialogController.storageDialogKey, null);
         SceneManager.LoadScene("Main");
     }
 

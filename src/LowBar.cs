@@ -56,9 +56,11 @@ public class LowBar : MonoBehaviour, ISlotListener
 
     void ISlotListener.OnSlotDeselected(Slot slot)
     {
-        // Fires even when another slot was just chosen; the field then becomes null, and
-        // IndexOf(null) gives -1.
-        SelectedSlot = null;
+        // Fires for the old slot too when another was just chosen; that choice stays.
+        if (SelectedSlot == slot)
+        {
+            SelectedSlot = null;
+        }
     }
 
     private Slot SelectedSlot

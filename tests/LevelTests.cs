@@ -104,20 +104,43 @@ public class LevelTests : HostTest
         Assert.Equal("Player(Clone) (2, 2) sprite=ninja", Player(Run("key RightArrow", "wait 2")));
     }
 
-    [Fact]
-    public void ReplayingAWonLevelAsksForConsentFirst()
+    /// <summary>
+    /// Level 2: up over the heart, the katana and the chest, then right pushes the crystal at
+    /// (1, 6) to (4, 6), in line with the two at (4, 5) and (4, 4).
+    /// </summary>
+    static string WinLevel2AndGoToMenu()
     {
-        Play(1);
-        Run("key RightArrow", "wait 3", "click WinPanel.OnMenuClick", "wait 0.5");
-        var show = Run("click Levels.OnLevelClick Level1", "click GoalsPanel.OnGoClick", "wait 0.5", "click DialogController.OnSkipClicked", "wait 1");
+        Run("key UpArrow", "wait 2", "key RightArrow", "wait 3");
+        return Run("click WinPanel.OnMenuClick", "wait 0.5");
+    }
+
+    static string ReplayLevel2() => Run("click Levels.OnLevelClick Level2", "click GoalsPanel.OnGoClick", "wait 1.5");
+
+    [Fact]
+    public void OnlyAFirstWinKeepsPickedUpToolsAndAReplayAsksForConsent()
+    {
+        const int katana = (int)ItemType.Katana;
+        Play(2);
+        WinLevel2AndGoToMenu();
+        Assert.Equal(1, Storage.storageItemsAmounts[katana]);
+
+        var show = ReplayLevel2();
         Assert.NotNull(Line(show, "Canvas/Notification/Content/Accept"));
         Assert.Null(Line(show, "Canvas/LevelPanel"));
-
-        Find<Notification>().toggle.isOn = true;
-        show = Run("click Notification.OnAcceptClick", "wait 1");
+        show = Run("pick DontShowAgain off", "click Notification.OnAcceptClick", "wait 1");
         Assert.Null(Line(show, "Canvas/Notification/Content"));
         Assert.NotNull(Line(show, "Canvas/LevelPanel"));
-        Assert.True(Storage.GetItem<bool>(Notification.notificationStorageKey));
+        Run("wait 3");
+        WinLevel2AndGoToMenu();
+        Assert.Equal(1, Storage.storageItemsAmounts[katana]);
+
+        // With the toggle off nothing was stored, so the notice comes again; with it on, no more.
+        Assert.NotNull(Line(ReplayLevel2(), "Canvas/Notification/Content/Accept"));
+        Run("pick DontShowAgain on", "click Notification.OnAcceptClick", "wait 4");
+        WinLevel2AndGoToMenu();
+        show = ReplayLevel2();
+        Assert.Null(Line(show, "Canvas/Notification/Content"));
+        Assert.NotNull(Line(show, "Canvas/LevelPanel"));
     }
 
     // Job 14
@@ -165,6 +188,8 @@ public class LevelTests : HostTest
         Storage.storageItemsAmounts[(int)ItemType.Shuriken] = 2;
         Play(1, "drag Storage-Shuriken Inventory-Shuriken");
         Assert.Equal(1, Storage.storageItemsAmounts[(int)ItemType.Shuriken]);
+        // The win panel's buttons are there but unseen until the win.
+        Assert.Equal("not clickable: WinPanel.OnNextClick", Host.Execute("click WinPanel.OnNextClick"));
 
         var show = Run("key RightArrow", "wait 3");
         Assert.True(Has(show, "Map/Crystal(Clone) (3, 2) sprite=crystal-1"));
@@ -193,6 +218,8 @@ public class LevelTests : HostTest
         Assert.Equal(2, Storage.OpenedLevelsCount);
         Assert.True(File.Exists(Path.Combine(folder, "save.bin")));
         Assert.True(Has(show, "Map/ItemChest(Clone) (0, 3) sprite=chest"));
+        // Level 1's dialog is not played again.
+        Assert.Null(Line(show, "Canvas/Dialog"));
     }
 
     // Job 17
@@ -268,6 +295,19 @@ public class LevelTests : HostTest
         Assert.NotNull(Line(show, Slots + "KatanaSlot sprite=slot"));
         Assert.Equal("x0", Text(show, Slots + "KatanaSlot/Amount/Text"));
         Assert.Null(Line(show, "AbilityTile(Clone)"));
+    }
+
+    [Fact]
+    public void ChoosingAnotherToolSwitchesToIt()
+    {
+        Storage.storageItemsAmounts[(int)ItemType.Katana] = 1;
+        Play(3, "drag Storage-Katana Inventory-Katana");
+        // Right picks up the shuriken at (5, 0); the zombie walks to (5, 3).
+        var show = Run("key RightArrow", "wait 2", "click Slot.OnTouch KatanaSlot", "click Slot.OnTouch ShurikenSlot", "key UpArrow", "wait 2");
+        Assert.Equal("Player(Clone) (5, 0) sprite=ninja", Player(show));
+        Assert.Null(Line(show, "ZombieHorizontal(Clone)"));
+        Assert.Equal("x0", Text(show, Slots + "ShurikenSlot/Amount/Text"));
+        Assert.Equal("x1", Text(show, Slots + "KatanaSlot/Amount/Text"));
     }
 
     // Job 20

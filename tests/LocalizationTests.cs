@@ -64,9 +64,7 @@ public class LocalizationTests : HostTest
         Assert.Equal(new[] { "English", "Russian" }, dropdown.options.Select(o => o.text));
         Assert.Contains("LanguageDropdown/Label text=\"English\"", Show());
 
-        // As the player picking the second option.
-        dropdown.value = 1;
-        Run("wait 0.1");
+        Run("pick LanguageDropdown 1", "wait 0.1");
         Assert.Equal("Russian", LocalizationManager.CurrentLanguage);
         Assert.Contains("StartButton/Label text=\"СТАРТ\"", Show());
     }
