@@ -79,7 +79,6 @@ public class AbilityPath : Singleton<AbilityPath>
             {
                 length++;
                 Vector2 size = direction.ToVector() * length;
-                tileCenter += direction.ToVector();
                 // A zero axis would collapse the sprite, so the axis across the line is kept one
                 // tile wide; for example LEFT with length 3 gives size (-3, 1).
                 if (size.x == 0f)
@@ -92,7 +91,10 @@ public class AbilityPath : Singleton<AbilityPath>
                 }
                 this.tile.size = size;
 
+                // Stepped after the wait, so a Redraw that stops the loop here finds tileCenter on
+                // the last accepted tile.
                 yield return wait;
+                tileCenter += direction.ToVector();
             }
             // The loop leaves tileCenter on the first rejected tile, so step back to the last
             // accepted one, which IsInsideAbility relies on.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using LitJson;
 using System;
+using System.Collections.Generic;
 
 [Serializable]
 public class DataBlob
@@ -10,6 +11,9 @@ public class DataBlob
     public int heartsNumber;
 
     public int[] abilities;
+
+    public List<PersistentStorage.LevelState> levelStates;
+    public int[] storageItemsAmounts;
 
     /// <summary>
     /// Defaults for a new save: no money, 3 hearts, five ability levels at 0.

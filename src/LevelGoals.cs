@@ -11,8 +11,8 @@ public class LevelGoals
     {
         this.money = new int[3];
         this.zombies = new int[3];
-        string[] moneyStrings = money.Split();
-        string[] zombieStrings = zombies.Split();
+        string[] moneyStrings = money.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] zombieStrings = zombies.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
 
         for (int i = 0; i < 3; i++)
         {

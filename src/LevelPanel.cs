@@ -59,7 +59,7 @@ public class LevelPanel : MonoBehaviour
         while (Width > 0f)
         {
 
-            Width -= Time.unscaledDeltaTime * growVelocity;
+            Width = Mathf.Max(0f, Width - Time.unscaledDeltaTime * growVelocity);
             // The label width follows the shrinking stripe so the text is clipped with it.
             textTransform.sizeDelta = new Vector2(stripeTransform.rect.width * Width, textTransform.sizeDelta.y);
             yield return null;

@@ -107,7 +107,6 @@ public class Moving : MonoBehaviour
     public virtual void Stop()                      
     {
         rb.velocity = Vector2.zero;
-        moveDirection = Direction.NONE;
         nextDirection = Direction.NONE;
         _OnEndLine(curCell);
     }

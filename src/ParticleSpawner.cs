@@ -51,7 +51,8 @@ public class ParticleSpawner : Singleton<ParticleSpawner>
     public void Stop(ParticleType particleType)
     {
         // Only stops emission; the instances stay active until PoolParticle sees them dead and
-        // deactivates them.
+        // deactivates them. Instances destroyed with a foreign parent leave the pool.
+        particles[(int)particleType].RemoveAll(x => x == null);
         foreach (var particle in particles[(int)particleType])
             particle.Stop();
     }
@@ -62,6 +63,7 @@ public class ParticleSpawner : Singleton<ParticleSpawner>
 
         //get unactive particle
         var currParticles = particles[typeId];
+        currParticles.RemoveAll(x => x == null);
         // An inactive instance is free; active ones are still playing or waiting for PoolParticle.
         var particle = currParticles.Find(x => !x.gameObject.activeInHierarchy);
 

@@ -19,7 +19,8 @@ public class PersistentStorage : MonoBehaviour
 
     private const string saveFileName = "save.bin";
 
-    class LevelState
+    [Serializable]
+    public class LevelState
     {
         public int stars;
         public bool isNew;
@@ -37,11 +38,18 @@ public class PersistentStorage : MonoBehaviour
     {
         dataBlob = LoadDataBlob();
 
-        levelStates = new List<LevelState>();
+        // Level states and storage tools are kept in the save, so progress outlives a restart; a
+        // new save, or one made before they were kept, starts them empty.
+        if (dataBlob.levelStates == null)
+        {
+            dataBlob.levelStates = new List<LevelState>();
+            dataBlob.storageItemsAmounts = new int[4];
+        }
+        levelStates = dataBlob.levelStates;
         UnlockLevel(1);
         levelStates[0].isNew = false;      
 
-        storageItemsAmounts = new int[4];
+        storageItemsAmounts = dataBlob.storageItemsAmounts;
         universalBlob = new Dictionary<string, object>();
     }
 

@@ -86,6 +86,7 @@ public class Player : Moving
         {
             needTurn = false;
             Singleton<LevelController>.Instance.Turn(needDeleteKatana);
+            needDeleteKatana = false;
         }
     }
 
@@ -211,9 +212,8 @@ public class Player : Moving
         if (needDeleteKatana)
             Singleton<Inventory>.Instance.RemoveItem(ItemType.Katana);
 
-        // Order matters: needDeleteKatana is read above before it is cleared.
+        // needDeleteKatana is cleared once Turn has read it.
         needTurn = true;
-        needDeleteKatana = false;
     }
 
     public IEnumerator BombBurst()

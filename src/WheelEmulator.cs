@@ -99,7 +99,7 @@ public class WheelEmulator : MonoBehaviour {
         jointRb.mass = clickerStopMass;
 
         // Waits until the wheel stops and the pointer has swung back down.
-        while(Mathf.Abs(wheelRb.angularVelocity) > float.Epsilon || ClickerAngle > float.Epsilon)
+        while(Mathf.Abs(wheelRb.angularVelocity) > float.Epsilon || Mathf.Abs(ClickerAngle) > float.Epsilon)
         {
             yield return fixedWaiter;
         }

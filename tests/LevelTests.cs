@@ -62,6 +62,8 @@ public class LevelTests : HostTest
         Assert.Equal((7, 7), (map.mapWidth, map.mapHeight));
         Assert.Equal(new[] { 0, 100, 200 }, map.goals.money);
         Assert.Equal(new[] { 0, 1, 1 }, map.goals.zombies);
+        // Spaces around and between the numbers do not count.
+        Assert.Equal(new[] { 0, 100, 200 }, new LevelGoals(" 0  100 200 ", "0 1 1").money);
         Assert.Equal(3, Singleton<LevelController>.Instance.victoryCrystalsCount);
 
         foreach (var cell in new[] { new Vector2(-0.5f, 3.5f), new Vector2(7.5f, 0.5f), new Vector2(3.5f, -0.5f), new Vector2(6.5f, 7.5f) })
@@ -169,7 +171,8 @@ public class LevelTests : HostTest
     [Fact]
     public void PushSlidesABlockUntilTheCellPastItIsTaken()
     {
-        Play(8);
+        Storage.storageItemsAmounts[(int)ItemType.Shuriken] = 1;
+        Play(8, "drag Storage-Shuriken Inventory-Shuriken");
         var show = Run("key RightArrow", "wait 2");
         Assert.Equal("Player(Clone) (2, 4) sprite=ninja", Player(show));
         Assert.True(Has(show, "Map/Crate(Clone) (3, 4) sprite=crate"));
@@ -179,6 +182,12 @@ public class LevelTests : HostTest
         show = Run("key RightArrow", "wait 1");
         Assert.Equal("Player(Clone) (2, 4) sprite=ninja", Player(show));
         Assert.True(Has(show, "Map/Crate(Clone) (3, 4) sprite=crate"));
+
+        // The crate goes with its spent cloud; the next push still raises one.
+        show = Run("wait 2", "click Slot.OnTouch ShurikenSlot", "key RightArrow", "wait 0.5");
+        Assert.Null(Line(show, "Map/Crate(Clone)"));
+        show = Run("key LeftArrow", "wait 2", "key DownArrow", "wait 2", "key RightArrow", "wait 2", "key UpArrow", "wait 0.5");
+        Assert.NotNull(Line(show, "Player(Clone)/Crystal(Clone)/MistCloud(Clone)"));
     }
 
     // Job 16
@@ -220,6 +229,14 @@ public class LevelTests : HostTest
         Assert.True(Has(show, "Map/ItemChest(Clone) (0, 3) sprite=chest"));
         // Level 1's dialog is not played again.
         Assert.Null(Line(show, "Canvas/Dialog"));
+
+        // The progress and the storage tools outlive a restart of the game.
+        Host.Start(folder);
+        show = Run("click StartMenu.OnStartClick", "wait 0.5");
+        Assert.True(Has(show, "Canvas/Levels/LevelsGrid/Level1/Stars sprite=star-1"));
+        Assert.Null(Line(show, "Canvas/Levels/LevelsGrid/Level2/Lock"));
+        // The other shuriken went on into level 2.
+        Assert.Equal(1, Storage.storageItemsAmounts[(int)ItemType.Shuriken]);
     }
 
     // Job 17

@@ -427,7 +427,7 @@ namespace UnityEngine
                 prefabs.Remove(go);
             }
             else if (obj is Component c)
-                c.gameObject.components.Remove(c);
+                c.go.components.Remove(c);
             StructureChanged();
         }
 

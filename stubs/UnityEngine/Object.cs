@@ -279,7 +279,8 @@ namespace UnityEngine
         internal bool live;
         internal bool started;
 
-        public GameObject gameObject => go;
+        // A destroyed component throws on use, as in Unity.
+        public GameObject gameObject => destroyed ? throw new MissingReferenceException(GetType().Name + " was destroyed") : go;
         public Transform transform => go.transform;
 
         public override string name { get => go.name; set => go.name = value; }
@@ -351,6 +352,13 @@ namespace UnityEngine
             EngineHost.SendMessage(so, "Awake");
             EngineHost.SendMessage(so, "OnEnable");
             return so;
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
         }
     }
 }
